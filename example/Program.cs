@@ -15,7 +15,12 @@ public static class Program {
 		Start();
 		string line;
 		while ((line = Console.ReadLine()) != null) {
-			Run(line);
+			try {
+				Run(line);
+			}
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
+				Console.WriteLine("unknown command: " + line);
+			}
 		}
 	}
 
@@ -194,8 +199,7 @@ public static class Program {
 	/// The main camera (orthographic, size 5, centred on x 0) and the music and sound managers.
 	/// </summary>
 	static Transform MainCamera(){
-		var camera = Obj("Main Camera", null, 0, 0);
-		camera.localPosition = new Vector3(0, 0, -10);
+		var camera = Obj("Main Camera");
 		camera.gameObject.tag = "MainCamera";
 		camera.gameObject.AddComponent<Camera>();
 		Obj("musicManager").gameObject.AddComponent<AudioSource>();

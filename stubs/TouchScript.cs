@@ -37,8 +37,8 @@ namespace TouchScript.Gestures {
 
 		void Update(){
 			var point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			var collider = GetComponent<CapsuleCollider>();
 			if (!panning) {
+				var collider = GetComponent<CapsuleCollider>();
 				if (Input.GetButtonDown("Fire1") && Engine.Touches(collider, collider.radius, point)) {
 					panning = true;
 					lastPoint = point;

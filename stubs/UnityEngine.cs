@@ -17,7 +17,7 @@ namespace UnityEngine {
 
 		public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		public static List<GameObject> objects = new List<GameObject>();
-		public static string scene, nextScene;
+		internal static string nextScene;
 		static bool building;
 		static List<Routine> routines = new List<Routine>();
 		static int frameCount;
@@ -32,7 +32,6 @@ namespace UnityEngine {
 			objects = new List<GameObject>();
 			routines.Clear();
 			nextScene = null;
-			scene = name;
 			Console.WriteLine("scene " + name);
 			building = true;
 			scenes[name]();
