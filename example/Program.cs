@@ -61,8 +61,7 @@ public static class Program {
 				}
 				break;
 			case "drag":
-				var onto = Active(words[2]);
-				if ((target = Active(words[1])) != null && onto != null) {
+				if ((target = Active(words[1])) != null && Active(words[2]) is Transform onto) {
 					Vector3 from = target.position, to = onto.position;
 					Point(from);
 					Input.button = true;
