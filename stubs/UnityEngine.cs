@@ -53,7 +53,7 @@ namespace UnityEngine {
 			var colliders = Active<CapsuleCollider>().ToList();
 			foreach (var a in colliders) {
 				foreach (var b in colliders) {
-					if (a != b && b.radius > 0 && Touches(a, a.radius + b.radius, b.transform.position)) {
+					if (a != b && a.radius > 0 && b.radius > 0 && Touches(a, a.radius + b.radius, b.transform.position)) {
 						foreach (var m in a.gameObject.components.OfType<MonoBehaviour>().ToList()) {
 							Call(m, "OnTriggerStay", b);
 						}
