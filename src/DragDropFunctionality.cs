@@ -201,6 +201,9 @@ public class DragDropFunctionality : MonoBehaviour {
 	/// Sends the piece back to its start and hides all result markers and the reset button.
 	/// </summary>
 	public void ResetDragDrop(){
+		if(isCollider){
+			gameManager.DecrementPoints();
+		}
 		canTurn = true;
 		isCollider = false;
 		canCollider = false;

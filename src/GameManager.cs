@@ -323,6 +323,10 @@ public class GameManager : MonoBehaviour {
 		Debug.Log(points);
 	}
 
+	public void DecrementPoints(){
+		points--;
+	}
+
 	public void IncrementErrors(){
 		errors2++;
 		Debug.Log(errors2);

@@ -117,6 +117,8 @@ public class GameTests {
 		Saw(lines, "hide menino/drop", "Cueca at -5.5 3");
 		Assert.Contains(lines, l => l.StartsWith("hide menino/btReset"));
 		Assert.Contains(lines, l => l.StartsWith("hide CuecaTarget") && l.EndsWith("/result"));
+		// The reset takes back the point Cueca scored, so it snaps again.
+		Saw(Play("drag Cueca CuecaTarget", "where Cueca"), "4", "Cueca at 0 3");
 	}
 
 	[Fact]
