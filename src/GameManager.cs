@@ -49,8 +49,8 @@ public class GameManager : MonoBehaviour {
 	void Start () {
 
 		loadScreen.gameObject.SetActive(true);
-		StartCoroutine(Toogle(0.5f, loadScreen, false));
-		StartCoroutine(ToogleSpriteLoad(0.5f, false));
+		StartCoroutine(Toggle(0.5f, loadScreen, false));
+		StartCoroutine(ToggleSpriteLoad(0.5f, false));
 		musicSource = musicManager.GetComponent<AudioSource>();
 		sfxSource = sfxManager.GetComponent<AudioSource>();
 
@@ -149,10 +149,10 @@ public class GameManager : MonoBehaviour {
 			errorTxt2.text = errors2.ToString();
 			correctTxt.text = 3.ToString();
 			correctTxt2.text = (points - 3).ToString();
-			StartCoroutine(Toogle(0.8f, exitButton, false));
+			StartCoroutine(Toggle(0.8f, exitButton, false));
 			StartCoroutine(PlaySound(1f, congratsSound));
-			StartCoroutine(Toogle(1f, endScreen, true));
-			StartCoroutine(Toogle(1f, trophyButton, true));
+			StartCoroutine(Toggle(1f, endScreen, true));
+			StartCoroutine(Toggle(1f, trophyButton, true));
 		}
 	}
 
@@ -171,7 +171,7 @@ public class GameManager : MonoBehaviour {
 					Transform feedBack = hit.transform.FindChild("feedBack");
 					feedBack.gameObject.SetActive(true);
 					StartCoroutine(PlaySound(0f,correctSound));
-					StartCoroutine(Toogle(2f, feedBack, false));
+					StartCoroutine(Toggle(2f, feedBack, false));
 						// seasons.Length is the number of quiz rounds; points doubles as the index
 						// of the next season to show.
 						if(points < seasons.Length){
@@ -179,14 +179,14 @@ public class GameManager : MonoBehaviour {
 							StartCoroutine(ShowSeasons(2f));
 							// The load screen covers the season swap that ShowSeasons makes at 2 s
 							// (shown 1.8 s to 2.3 s).
-							StartCoroutine(Toogle(1.8f,loadScreen, true));
-							StartCoroutine(Toogle(2.3f, loadScreen, false));
+							StartCoroutine(Toggle(1.8f,loadScreen, true));
+							StartCoroutine(Toggle(2.3f, loadScreen, false));
 						}
 						else{
 							musicSource.Stop();
-							StartCoroutine(Toogle(0.8f, exitButton, false));
+							StartCoroutine(Toggle(0.8f, exitButton, false));
 							StartCoroutine(PlaySound(1f, congratsSound));
-							StartCoroutine(Toogle(1f, congratsScreen, true));
+							StartCoroutine(Toggle(1f, congratsScreen, true));
 						}
 					}
 					else if(hit.transform.name == "error"){
@@ -215,7 +215,7 @@ public class GameManager : MonoBehaviour {
 					exitButton.gameObject.SetActive(true);
 				}
 				else if(hit.transform.name == closeButton.transform.name || hit.transform.name == playAgainButton.transform.name){
-					StartCoroutine(ToogleSpriteLoad(0f, true));
+					StartCoroutine(ToggleSpriteLoad(0f, true));
 					sfxSource.PlayOneShot(clickSound);
 					loadScreen.gameObject.SetActive(true);
 					SceneManager.LoadScene("StartScreen");
@@ -307,14 +307,14 @@ public class GameManager : MonoBehaviour {
 	/// <summary>
 	/// Sets an object's active state after a delay, for timed screen changes.
 	/// </summary>
-	IEnumerator Toogle(float timeToToogle, Transform objToToggle, bool toogle){
-		yield return new WaitForSeconds(timeToToogle);
-		objToToggle.gameObject.SetActive(toogle);
+	IEnumerator Toggle(float timeToToggle, Transform objToToggle, bool toggle){
+		yield return new WaitForSeconds(timeToToggle);
+		objToToggle.gameObject.SetActive(toggle);
 	}
 
-	IEnumerator ToogleSpriteLoad(float timeToToogle, bool toogle){
-		yield return new WaitForSeconds(timeToToogle);
-		loadScreen.GetComponent<SpriteRenderer>().enabled = toogle;
+	IEnumerator ToggleSpriteLoad(float timeToToggle, bool toggle){
+		yield return new WaitForSeconds(timeToToggle);
+		loadScreen.GetComponent<SpriteRenderer>().enabled = toggle;
 	}
 
 	public void IncrementPoints(){
