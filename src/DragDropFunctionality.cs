@@ -65,12 +65,10 @@ public class DragDropFunctionality : MonoBehaviour {
 				// Lerp with Speed * deltaTime eases toward the dragged target; with Speed 10 at 60
 				// fps each frame covers about a sixth of the remaining gap.
 				float step = Speed * Time.deltaTime;
-				Vector3 initialPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
-				transform.localPosition = Vector3.Lerp(initialPosition, targetPosition, step);
+				transform.localPosition = Vector3.Lerp(transform.localPosition, targetPosition, step);
 			}
 			else{
-				Vector3 initialPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
-				transform.localPosition = Vector3.Lerp(initialPosition, startPosition, 20 * Time.deltaTime);	
+				transform.localPosition = Vector3.Lerp(transform.localPosition, startPosition, 20 * Time.deltaTime);	
 				// Exact equality is reached once the lerp step reaches 1 or the remaining gap
 				// rounds away; only then is the collider radius restored so the piece can be
 				// dropped again.
