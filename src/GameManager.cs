@@ -266,7 +266,7 @@ public class GameManager : MonoBehaviour {
 				var tmp = arrayToReorder[i];
 				int r = UnityEngine.Random.Range(i, arrayToReorder.Length);
 				arrayToReorder[i] = arrayToReorder[r];
-				seasons[r] = tmp;
+				arrayToReorder[r] = tmp;
 			}
 	}
 
